@@ -36,11 +36,9 @@ namespace BRITETOR
                 // 获取当前方法的类型信息
                 System.Type C = MethodBase.GetCurrentMethod().DeclaringType;
                 // 获取当前程序集
-                using (System.IO.Stream K = Assembly.GetExecutingAssembly().GetManifestResourceStream(string.Format("{0}.{1}", C.Namespace, "ca.bmp")))
-                {
-                    // The stream is disposed after the image is built from it.
-                    img = Image.FromStream(K);
-                }
+                System.IO.Stream K = Assembly.GetExecutingAssembly().GetManifestResourceStream(string.Format("{0}.{1}", C.Namespace, "ca.bmp"));
+                // GDI+ reads from the stream as long as the image lives, so the stream stays open with it.
+                img = Image.FromStream(K);
                 return img;
             }
         }
