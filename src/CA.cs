@@ -32,14 +32,12 @@ namespace BRITETOR
         {
             get
             {
-                Image img = null;
                 // 获取当前方法的类型信息
-                System.Type C = MethodBase.GetCurrentMethod().DeclaringType;
+                System.Type type = MethodBase.GetCurrentMethod().DeclaringType;
                 // 获取当前程序集
-                System.IO.Stream K = Assembly.GetExecutingAssembly().GetManifestResourceStream(string.Format("{0}.{1}", C.Namespace, "ca.bmp"));
+                System.IO.Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(string.Format("{0}.{1}", type.Namespace, "ca.bmp"));
                 // GDI+ reads from the stream as long as the image lives, so the stream stays open with it.
-                img = Image.FromStream(K);
-                return img;
+                return Image.FromStream(stream);
             }
         }
 
