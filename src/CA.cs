@@ -134,7 +134,7 @@ namespace BRITETOR
             certs.OEM = 2;
             certs.CF_Issuer_Contains = "湖南";
             int num = certs.Load();
-            CertificateX cert = new CertificateXClass();
+            CertificateX cert;
             if (num < 1)
             {
                 throw new Exception("未能从证书库中获取到证书");

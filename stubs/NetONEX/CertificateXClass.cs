@@ -13,10 +13,6 @@ namespace NetONEX
     {
         private readonly X509Certificate2 certificate;
 
-        public CertificateXClass()
-        {
-        }
-
         internal CertificateXClass(X509Certificate2 certificate)
         {
             this.certificate = certificate;
